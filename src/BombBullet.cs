@@ -3,9 +3,11 @@ using UnityEngine;
 public class BombBullet : BaseBullet {
 	public Rigidbody rb;
 	protected override void OnTriggerEnter(Collider collider){
+		base.OnTriggerEnter (collider);
 	}
 	public override void OnSpawn ()
 	{
+		SetFlightDir (transform.forward);
 	}
 	/// <summary>
 	/// dir should be unit length, or flight speed scales with it.

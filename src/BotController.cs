@@ -98,18 +98,18 @@ public class BotController : MonoBehaviour
         // OtherCars must be non-empty here, or the random index has no valid range.
         target = GameController.instance.OtherCars[Random.Range(0, GameController.instance.OtherCars.Count)];
 
-        if (target.Alive && target.gameObject.GetInstanceID() == GetInstanceID())
+        if (target.Alive && target.gameObject.GetInstanceID() != gameObject.GetInstanceID())
         {
             targetPoint = target.transform.position;
             return;
         }
 
-        // If the random pick is dead, take the first living car in list order; if none is alive,
-        // the dead pick stays.
-        if (!target.Alive || target.gameObject.GetInstanceID() == GetInstanceID())
+        // If the random pick is dead or the bot itself, take the first other living car in list
+        // order; if there is none, the pick stays.
+        if (!target.Alive || target.gameObject.GetInstanceID() == gameObject.GetInstanceID())
             for (int i = 0; i < GameController.instance.OtherCars.Count; i++) // select another target
             {
-                if (GameController.instance.OtherCars[i].Alive && GetInstanceID() != GameController.instance.OtherCars[i].gameObject.GetInstanceID())
+                if (GameController.instance.OtherCars[i].Alive && gameObject.GetInstanceID() != GameController.instance.OtherCars[i].gameObject.GetInstanceID())
                 {
                     target = GameController.instance.OtherCars[i];
                     targetPoint = target.transform.position;

@@ -78,7 +78,7 @@ public class CarController : Photon.MonoBehaviour {
 
 	IEnumerator Start () {
 		currentHitPoints = carInfo.HP;
-		if(!GameController.isOffline && photonView.isMine) {
+		if(!GameController.isOffline && photonView.isMine && GetComponent<BotController> () == null) {
 			carInfo.playerName = StorageController.PlayerName;
 		}
 		HUD = ((GameObject)Instantiate (WeaponsPoolManager.instance.HUDPrefab, HudPivot.position, Quaternion.identity)).GetComponent<HUDInfo> ();
@@ -481,7 +481,7 @@ public class CarController : Photon.MonoBehaviour {
 			if(!GameController.instance.OtherCars[i].IsMine && GameController.instance.OtherCars[i].Alive) {
 				relPoint = transform.InverseTransformPoint(GameController.instance.OtherCars[i].transform.position);
 				print ("relPoint = " + relPoint);
-				if(relPoint.z > 0 && relPoint.z < 90 && Mathf.Abs (relPoint.y) < 20 && (relPoint.z / relPoint.x) > 3) {
+				if(relPoint.z > 0 && relPoint.z < 90 && Mathf.Abs (relPoint.y) < 20 && Mathf.Abs (relPoint.z / relPoint.x) > 3) {
 					return GameController.instance.OtherCars[i].photonView.viewID;
 				}
 			}

@@ -7,7 +7,7 @@ public class CarWeaponManager : Photon.MonoBehaviour {
 	public GunController curentGun;
 	protected List<GunController> BoughtGuns;
 
-	private int currentGunIndex;
+	protected int currentGunIndex;
 
 	private GameObject gun;
 	public Transform gunPivot;

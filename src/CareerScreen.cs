@@ -164,8 +164,8 @@ public class CareerScreen : BaseScreen
     {
         base.Show();
 
-        // Selects the last completed race, not the next one; -1 maps to race 0.
-        currentIndex = StorageController.LastCompletedCareerRace == -1? 0 : StorageController.LastCompletedCareerRace;
+        // Selects the current race, the one after the last completed; the last race once all are done.
+        currentIndex = Mathf.Min(StorageController.LastCompletedCareerRace + 1, CareerUnits.Length - 1);
         currentUnit = CareerUnits[currentIndex];
 
         CreateCareerButtons();

@@ -29,7 +29,7 @@ public class PlayerClothingController : MonoBehaviour {
 
 	/// <summary>
 	/// Skin is applied before eyes and smile because ApplySkin replaces currentSkin, whose
-	/// canWearEyes flag decides whether eyes and smile are spawned.
+	/// canWearEyes and canWearSmile flags decide whether eyes and smile are spawned.
 	/// </summary>
 	public void WearAllClothing ( ) {
 		WearHat(StorageController.SelectedHat);
@@ -45,11 +45,11 @@ public class PlayerClothingController : MonoBehaviour {
 	/// An empty playerGunId leaves the current gun untouched; any other id replaces it.
 	/// </summary>
 	public void WearCloneClothing ( string hatId, string shoesId, string skinId, string eyesId, string smileId, string playerGunId = "") {
-		WearHat(hatId);
 		WearShoes(shoesId);		
-		// ApplySkin re-wears smile, eyes and hat from the stored selections, so the hat passed
-		// above is replaced here; eyes and smile are then set again from the given ids.
+		// ApplySkin re-wears smile, eyes and hat from the stored selections, so the given hat,
+		// eyes and smile are worn after it.
 		ApplySkin(skinId);
+		WearHat(hatId);
 		if(playerGunId!=string.Empty)
 			WearPlayerGun(playerGunId);
 
@@ -99,9 +99,8 @@ public class PlayerClothingController : MonoBehaviour {
 
 	public void WearSmile ( string id,GoodItem bittedItem = null ) {
 		if ( currentSmile != null ) Destroy(currentSmile);
-		// Smile visibility is gated by canWearEyes, not canWearSmile; the old smile is destroyed
-		// even when the new skin disallows one.
-		if(currentSkin.canWearEyes) {
+		// The old smile is destroyed even when the new skin disallows one.
+		if(currentSkin.canWearSmile) {
 			// A non-null bittedItem is used in place of a lookup by id.
 			GoodItem item =bittedItem == null? DataModel.instance.GetSmileById(id) : bittedItem;
 			currentSmile = Instantiate( item.prefab,smilePivot.position, smilePivot.rotation ) as GameObject;

@@ -138,7 +138,7 @@ public class PlayerController : Photon.MonoBehaviour
 	
 	private void ApplySkinClothing()
 	{
-		// instantiationData must hold five strings in this order: skin, shirt, pants, hat, shoes.
+		// instantiationData must hold five strings in this order: hat, shoes, skin, eyes, smile.
 		string skinPath = (string)photonView.instantiationData [0];
 		string shirtPath = (string)photonView.instantiationData [1];
 		string pantsPath = (string)photonView.instantiationData [2];
@@ -452,6 +452,7 @@ public class PlayerController : Photon.MonoBehaviour
 			// Standing on a ball doubles the jump velocity.
 			vertVelocity = jumpSpeed * 2;
 		}
+		characterAnimation.Jump ();
 	}
 	
 	public void UpdateHP(float newVal, int fromWhom)

@@ -11,6 +11,7 @@ public class SmallBullet : BaseBullet {
 
 	public override void OnSpawn ()
 	{
+		base.OnSpawn ();
 		RaycastForTarget ();
 	}
 	public override void OnRecycle ()

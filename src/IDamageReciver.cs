@@ -1,0 +1,3 @@
+public interface IDamageReciver {
+	void Damage(float val, int fromWhom = 0);
+}

@@ -1,0 +1,5 @@
+public enum ShootType {
+	Single,
+	Double,
+	Queue
+}
