@@ -79,7 +79,7 @@ public static class Arena {
 		return game;
 	}
 
-	static void BuildGoods(DataModel data) {
+	public static void BuildGoods(DataModel data) {
 		data.Cars = new GoodItem[] { Good ("jeep", BuildCar ("jeep", 20)), Good ("truck", BuildCar ("truck", 15)) };
 		data.CarGuns = new GoodItem[] {
 			Good ("minigun", BuildGun<GunController> ("minigun", ShootType.Queue, true, 3, 0.1f)),

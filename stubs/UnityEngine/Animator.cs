@@ -15,7 +15,9 @@ namespace UnityEngine {
 		[NonSerialized] Dictionary<string, float> floats = new Dictionary<string, float>();
 		[NonSerialized] Dictionary<string, bool> bools = new Dictionary<string, bool>();
 
-		public string currentState { get; private set; }
+		[NonSerialized] Dictionary<int, string> current = new Dictionary<int, string>();
+
+		public string GetCurrentState(int layer = 0) => current.TryGetValue(layer, out string s) ? s : null;
 
 		// Entering the state sends eventMethod once; while the bool of the state's name stays true it is sent again each clipLength.
 		public void AddState(string stateName, string eventMethod, float clipLength) => states.Add(new State { name = stateName, eventMethod = eventMethod, clipLength = clipLength });
@@ -34,7 +36,7 @@ namespace UnityEngine {
 		State Find(string name) => states.Find(s => s.name == name || s.name == name.Substring(name.LastIndexOf('.') + 1));
 
 		void Enter(string name, int layer) {
-			if (layer <= 0) currentState = name;
+			current[Math.Max(layer, 0)] = name;
 			State s = Find(name);
 			if (s == null) return;
 			s.next = GetBool(s.name) && s.clipLength > 0 ? Time.time + s.clipLength : -1;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public enum RuntimePlatform { OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+	public enum RuntimePlatform { WindowsPlayer, IPhonePlayer, Android }
 
 	public struct Touch {
 		public int fingerId;
@@ -19,7 +19,6 @@ namespace UnityEngine {
 		public static Vector3 mousePosition { get; private set; }
 
 		public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0;
-		public static bool GetButton(string buttonName) => held.Contains(buttonName);
 		public static bool GetButtonDown(string buttonName) => down.Contains(buttonName);
 		public static bool GetButtonUp(string buttonName) => up.Contains(buttonName);
 

@@ -24,19 +24,11 @@ namespace UnityEngine {
 		public static bool operator !=(Object a, Object b) => !(a == b);
 
 		public static void Destroy(Object obj, float t = 0) => EngineLoop.Destroy(obj, t);
-		public static Object Instantiate(Object original) => Copy(original, null, null, null, true);
-		public static Object Instantiate(Object original, Transform parent) => Copy(original, parent, null, null, false);
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Copy(original, parent, null, null, instantiateInWorldSpace);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Copy(original, null, position, rotation, true);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Copy(original, parent, position, rotation, true);
-		public static T Instantiate<T>(T original) where T : Object => (T)Copy(original, null, null, null, true);
-		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Copy(original, parent, null, null, false);
-		public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object => (T)Copy(original, parent, null, null, instantiateInWorldSpace);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Copy(original, null, position, rotation, true);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Copy(original, parent, position, rotation, true);
+		public static T Instantiate<T>(T original) where T : Object => (T)Copy(original, null, null);
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Copy(original, position, rotation);
 
 		// Copies the whole hierarchy, then every field, pointing references into the hierarchy at their copies.
-		static Object Copy(Object original, Transform parent, Vector3? position, Quaternion? rotation, bool worldSpace) {
+		static Object Copy(Object original, Vector3? position, Quaternion? rotation) {
 			GameObject src = original as GameObject ?? ((Component)original).gameObject;
 			var map = new Dictionary<Object, Object>();
 			var order = new List<Component>();
@@ -44,9 +36,8 @@ namespace UnityEngine {
 			foreach (var pair in map) if (pair.Key is Component) CopyFields(pair.Key, pair.Value, map);
 			root.name = src.name + "(Clone)";
 			Transform t = root.transform;
-			if (position == null && parent is null) { position = src.transform.position; rotation = src.transform.rotation; }
-			if (position != null) { t.position = position.Value; t.rotation = rotation.Value; }
-			if (!(parent is null)) t.SetParent(parent, worldSpace);
+			t.position = position ?? src.transform.position;
+			t.rotation = rotation ?? src.transform.rotation;
 			EngineLoop.all.AddRange(order);
 			if (root.activeInHierarchy) EngineLoop.Wake(root);
 			return map[original];
