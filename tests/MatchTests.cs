@@ -207,5 +207,10 @@ public class MatchTests {
 		EngineLoop.Run (0.04f);
 		Assert.Equal (CursorCrosshair.instance.deselectColor, aim.color);
 		Assert.Equal (2, points.childCount);
+
+		CursorCrosshair.instance.SetCursorPosForCurrentCameraType (CameraType.OnHood);
+		Assert.Equal (CursorCrosshair.instance.CarCamOnHoodCursorPos.anchoredPosition, aim.rectTransform.anchoredPosition);
+		CursorCrosshair.instance.SetCursorPosForCurrentCameraType (CameraType.BackView);
+		Assert.False (aim.gameObject.activeSelf);
 	}
 }
