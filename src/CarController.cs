@@ -326,10 +326,10 @@ public class CarController : Photon.MonoBehaviour {
 			Respawn();
 		} else {
 			if(Fume != null) {
-				Fume.SetActive(false);
+				Destroy(Fume);
 			}
 			if(Fire != null) {
-				Fire.SetActive(false);
+				Destroy(Fire);
 			}
 			HUD.Show (true);
 		}
@@ -342,10 +342,10 @@ public class CarController : Photon.MonoBehaviour {
 
 	void Respawn() {
 		if (Fume) {
-			Fume.SetActive (false);
+			Destroy (Fume);
 		}
 		if (Fire) {
-			Fire.SetActive (false);
+			Destroy (Fire);
 		}
 
 		Transform respawnPoint = ArenaScript.instance.GetRandomCarRespawnPoint ();
@@ -437,7 +437,7 @@ public class CarController : Photon.MonoBehaviour {
 	}
 
 	public void SetNewFragsVal(int val) {
-		photonView.RPC ("UpdateFragsCountRPC", PhotonTargets.All, val);
+		photonView.RPC ("UpdateFragsCountRPC", PhotonTargets.AllBuffered, val);
 	}
 
 	void ShowHUD(bool show) {
@@ -455,15 +455,15 @@ public class CarController : Photon.MonoBehaviour {
 	}
 	
 	public void StartShoot() {
-		photonView.RPC ("StartShootRPC", PhotonTargets.All);
-	}
-
-	[PunRPC]
-	public void StartShootRPC() {
 		int foundEnemyForHomingRocket = -1;
 		if(carWeaponManager.curentGun.bulletType == BulletType.HomingMissile) {
 			foundEnemyForHomingRocket = FindTargetForHomingMissile ();
 		}
+		photonView.RPC ("StartShootRPC", PhotonTargets.All, foundEnemyForHomingRocket);
+	}
+
+	[PunRPC]
+	public void StartShootRPC(int foundEnemyForHomingRocket) {
 		carWeaponManager.curentGun.StartShoot (foundEnemyForHomingRocket);
 	}
 	
@@ -550,7 +550,7 @@ public class CarController : Photon.MonoBehaviour {
 
 
 	void CheckIsStunt() {
-		if(Mathf.Abs(transform.eulerAngles.z) > 70) {
+		if(Mathf.Abs(Mathf.DeltaAngle(0, transform.eulerAngles.z)) > 70) {
 			timeInStunt += Time.deltaTime;
 			if(timeInStunt > 5) {
 				transform.rotation = Quaternion.Euler(new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, 0));

@@ -27,13 +27,14 @@ public class GameController : MonoBehaviour {
 	void Start () {
 		ourCar = CreateCar (StorageController.SelectedCar);
 		ourPlayer = ((GameObject)Instantiate (playerPrefab, ourCar.transform.position, ourCar.transform.rotation)).GetComponent<PlayerController> ();
-		// the order that PlayerClothingController.WearCloneClothing takes
+		// the order that PlayerClothingController.WearCloneClothing takes, then our name for the clones
 		ourPlayer.photonView.instantiationData = new object[] {
 			StorageController.SelectedHat,
 			StorageController.SelectedShoes,
 			StorageController.SelectedSkin,
 			StorageController.SelectedEyes,
-			StorageController.SelectedSmile
+			StorageController.SelectedSmile,
+			StorageController.PlayerName
 		};
 		ourPlayer.SetMyCar (ourCar.photonView.viewID);
 		ourCar.SetMyPlayer (ourPlayer.photonView.viewID);

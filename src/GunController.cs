@@ -103,6 +103,10 @@ public class GunController : MonoBehaviour
     public void PushBullet()
     {
         CheckAudioOnPushBullet();
+        if (currentAmmoCount <= 0)
+        {
+            return;
+        }
         // Only the owning client spends and stores ammo. Other clients still spawn the bullets,
         // marked as not original.
         if (parentPhotonView.isMine)
@@ -115,10 +119,6 @@ public class GunController : MonoBehaviour
             }
             DataModel.instance.SetGunTempAmmoCount(gunID, currentAmmoCount);
             WeaponSelectionWidget.instance.SetCurrentAmmo(currentAmmoCount);
-        }
-        if (currentAmmoCount <= 0)
-        {
-            return;
         }
         if (!isLoop)
         {

@@ -138,9 +138,10 @@ public class PlayerClothingController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Does not destroy the current eyes before spawning; the reference is simply overwritten.
+	/// Destroys the current eyes first, as WearEyes does, so only the bitten ones are worn.
 	/// </summary>
 	public void ApplyBittedFace() {
+		if ( currentEyes != null ) Destroy(currentEyes);
 		if(currentSkin.canWearEyes) {
 			currentEyes = Instantiate( BittedEyes.prefab,eyesPivot.position, eyesPivot.rotation ) as GameObject;
 			currentEyes.transform.SetParent( eyesPivot );

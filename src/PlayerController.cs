@@ -106,6 +106,9 @@ public class PlayerController : Photon.MonoBehaviour
 		if (photonView.isMine) {
 			photonView.name = StorageController.PlayerName;
 			playerInfo.name = photonView.name;
+		} else {
+			playerInfo.name = (string)photonView.instantiationData [5];
+			hpBar.SetName (playerInfo.name);
 		}
 		StartCoroutine(RotateToTargetPoint());
 		Radar.instance.AddNewPlayerPoint(this);
@@ -138,7 +141,8 @@ public class PlayerController : Photon.MonoBehaviour
 	
 	private void ApplySkinClothing()
 	{
-		// instantiationData must hold five strings in this order: hat, shoes, skin, eyes, smile.
+		// instantiationData must hold six strings in this order: hat, shoes, skin, eyes, smile, and
+		// the owner's name, which Start gives the clones.
 		string skinPath = (string)photonView.instantiationData [0];
 		string shirtPath = (string)photonView.instantiationData [1];
 		string pantsPath = (string)photonView.instantiationData [2];
@@ -300,13 +304,13 @@ public class PlayerController : Photon.MonoBehaviour
 		}
 		Vector3 dir = TargetAndLookPoint - transform.position;
 		Quaternion targetQuaternion = Quaternion.LookRotation(dir);
-		float horizontalDeltaAngle = Mathf.Abs(transform.eulerAngles.y - targetQuaternion.eulerAngles.y);
+		float horizontalDeltaAngle = Mathf.Abs(Mathf.DeltaAngle(transform.eulerAngles.y, targetQuaternion.eulerAngles.y));
 		while (horizontalDeltaAngle > 1.0f) {
 			// Turns at 600° per second. Pitch and roll are zeroed each step so only yaw changes.
 			transform.rotation = Quaternion.RotateTowards (transform.rotation, targetQuaternion, 600.0f * Time.deltaTime);
 			transform.eulerAngles = new Vector3 (0, transform.eulerAngles.y, 0);
 			
-			horizontalDeltaAngle = Mathf.Abs(transform.eulerAngles.y - targetQuaternion.eulerAngles.y);
+			horizontalDeltaAngle = Mathf.Abs(Mathf.DeltaAngle(transform.eulerAngles.y, targetQuaternion.eulerAngles.y));
 			// Stays true across the yield, so StartShoot and SetTargetAndLookPoint back off while
 			// turning.
 			isInRotatingState = true;
@@ -315,7 +319,8 @@ public class PlayerController : Photon.MonoBehaviour
 		}
 		isInRotatingState = false;
 		if (shootAfterRotation) {
-			playerWeaponManager.curentGun.StartShoot(-1);
+			isNowShooting = true;
+			PhotonNetwork.RPC (photonView, "StartShootShootRPC", PhotonTargets.All, false);
 		}
 		yield return null;
 	}
@@ -342,7 +347,7 @@ public class PlayerController : Photon.MonoBehaviour
 	{
 		Vector3 dir = TargetAndLookPoint - transform.position;
 		Quaternion targetQuaternion = Quaternion.LookRotation(dir);
-		float horizontalDeltaAngle = Mathf.Abs(transform.eulerAngles.y - targetQuaternion.eulerAngles.y);
+		float horizontalDeltaAngle = Mathf.Abs(Mathf.DeltaAngle(transform.eulerAngles.y, targetQuaternion.eulerAngles.y));
 		return horizontalDeltaAngle;
 	}
 	public void SetTargetAndLookPoint(Vector3 point)

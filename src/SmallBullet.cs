@@ -43,7 +43,9 @@ public class SmallBullet : BaseBullet {
 				if (hitInfo.collider.CompareTag ("Car")) {
 					if (parentviewId != hitInfo.collider.GetComponent<CarController>().photonView.viewID) {
 						flag = true;
-					} 
+					} else {
+						flag = false;
+					}
 				}
 			}
 			if (flag) {

@@ -100,6 +100,9 @@ public class MatchTests {
 		Assert.False (bot.Alive);
 		EngineLoop.Run (0.2f);
 		Assert.Equal (100, bot.currentHitPoints);
+		// the next life shows its own damage
+		hits.Damage (50, us);
+		Assert.True (bot.FumePivot.Find ("fume(Clone)").gameObject.activeSelf);
 	}
 
 	[Fact]
@@ -120,7 +123,7 @@ public class MatchTests {
 	}
 
 	[Fact]
-	public void CloneCarFollowsOurCarsStream() {
+	public void ClonesFollowOurStreamAndShowTheirOwnersNames() {
 		GameController game = Arena.Build ();
 		EngineLoop.Step ();
 		PhotonView prefab = DataModel.instance.GetCarById ("jeep").prefab.GetComponent<PhotonView> ();
@@ -146,6 +149,13 @@ public class MatchTests {
 		Vector3 sent = game.ourCar.transform.position;
 		EngineLoop.Run (1);
 		Near (sent, clone.transform.position, 0.1f);
+
+		PhotonView player = game.playerPrefab.GetComponent<PhotonView> ();
+		player.ownerId = 2;
+		player.instantiationData = new object[] { "cap", "boots", "skin", "eyes", "smile", "Rex" };
+		PlayerController rex = Object.Instantiate (player.gameObject, new Vector3 (60, 0, 40), Quaternion.identity).GetComponent<PlayerController> ();
+		EngineLoop.Step ();
+		Assert.Equal ("Rex", rex.hpBar.nameLabel.text);
 	}
 
 	// holds the bot still at (10, 0, 0) facing +z: the world origin on its left

@@ -47,6 +47,13 @@ public class PlayerTests {
 		Input.SetButton ("Fire1", false);
 		EngineLoop.Step ();
 		Assert.False (IsAttack (player));
+		// facing away from the aim, it turns first and then shoots
+		player.transform.rotation = Quaternion.Euler (0, 90, 0);
+		Input.SetButton ("Fire1", true);
+		EngineLoop.Run (0.3f);
+		Assert.True (player.transform.forward.z > 0.99f);
+		Assert.True (IsAttack (player));
+		Assert.True (player.isNowShooting);
 	}
 
 	[Fact]

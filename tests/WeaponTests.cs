@@ -89,13 +89,18 @@ public class WeaponTests {
 	[Fact]
 	public void GunWithoutAmmoDryFiresAndShootsNothing () {
 		CarController car = StartMatch ().ourCar;
-		DataModel.instance.SetGunTempAmmoCount ("cannon", 0);
+		DataModel.instance.SetGunTempAmmoCount ("cannon", 1);
 		WeaponSelectionWidget.instance.OnNextBtn ();
 		EngineLoop.Step ();
+		// the last round still leaves the gun
+		car.carWeaponManager.StartAttack ();
+		EngineLoop.Run (0.5f);
+		Assert.Single (Made.all);
+		Assert.DoesNotContain (WeaponsPoolManager.instance.dryFireAudioClip, car.carWeaponManager.curentGun.shootSound.played);
 		car.carWeaponManager.StartAttack ();
 		EngineLoop.Run (0.5f);
 		Assert.Contains (WeaponsPoolManager.instance.dryFireAudioClip, car.carWeaponManager.curentGun.shootSound.played);
-		Assert.Empty (Made.all);
+		Assert.Single (Made.all);
 		Assert.Equal ("0", WeaponSelectionWidget.instance.currentAmmoText.text);
 	}
 
@@ -169,5 +174,12 @@ public class WeaponTests {
 		// from the muzzle at x = 0 it turns left toward the car
 		EngineLoop.Run (0.4f);
 		Assert.InRange (Made.all.Last ().transform.position.x, -5, -2);
+
+		// the other car's shot arrives with the target its owner picked: our car
+		other.photonView.RPC ("CreateGunRPC", PhotonTargets.All, "minigun");
+		EngineLoop.Step ();
+		other.carWeaponManager.curentGun.bulletType = BulletType.HomingMissile;
+		other.photonView.RPC ("StartShootRPC", PhotonTargets.All, car.photonView.viewID);
+		Assert.Equal (car.photonView.viewID, other.carWeaponManager.curentGun.targetPhotonViewId);
 	}
 }

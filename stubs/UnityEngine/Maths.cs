@@ -143,6 +143,8 @@ namespace UnityEngine {
 		public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
 		public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
 		public static float Clamp01(float v) => Clamp(v, 0, 1);
+		// The shortest turn from current to target, in -180..180.
+		public static float DeltaAngle(float current, float target) { float d = (target - current) % 360; if (d > 180) d -= 360; if (d < -180) d += 360; return d; }
 	}
 
 	public static class Random {
