@@ -143,13 +143,13 @@ public class PlayerController : Photon.MonoBehaviour
 	{
 		// instantiationData must hold six strings in this order: hat, shoes, skin, eyes, smile, and
 		// the owner's name, which Start gives the clones.
-		string skinPath = (string)photonView.instantiationData [0];
-		string shirtPath = (string)photonView.instantiationData [1];
-		string pantsPath = (string)photonView.instantiationData [2];
-		string hatPath = (string)photonView.instantiationData [3];
-		string shoesPath = (string)photonView.instantiationData [4];
+		string hatId = (string)photonView.instantiationData [0];
+		string shoesId = (string)photonView.instantiationData [1];
+		string skinId = (string)photonView.instantiationData [2];
+		string eyesId = (string)photonView.instantiationData [3];
+		string smileId = (string)photonView.instantiationData [4];
 
-		playerClothingController.WearCloneClothing(skinPath, shirtPath, pantsPath, hatPath, shoesPath, string.Empty);
+		playerClothingController.WearCloneClothing(hatId, shoesId, skinId, eyesId, smileId, string.Empty);
 	}
 	// Update is called once per frame
 	void Update()
@@ -651,16 +651,16 @@ public class PlayerController : Photon.MonoBehaviour
 	{
 		playerClothingController.ShowHat (false);
 	}
-	private float counter10;
+	private float carButtonsCheckTimer;
 	public double lastNetworkActiveTime;
 
 	private void CheckGetInCarButtonState()
 	{
-		counter10 += Time.deltaTime;
+		carButtonsCheckTimer += Time.deltaTime;
 		// Checked every 0.5 s. A squared distance of 20 is about 4.5 units, and 1000 is about 31.6
 		// units.
-		if (counter10 > 0.5f ) {
-			counter10 = 0;
+		if (carButtonsCheckTimer > 0.5f ) {
+			carButtonsCheckTimer = 0;
 			if ((transform.position - myCar.transform.position).sqrMagnitude < 20) {
 				GameWindow.instance.ShowEnterCarBtn (true);
 			} else {

@@ -23,14 +23,14 @@ public class QuickGameScreen : BaseScreen
 		string[] botNames = new string[countOfOpponents];
 		for ( int i = 0; i < appliedCars.Length; i ++) {
 			appliedCars[i] = DataModel.instance.GetRandomCar();
-			GameObject cc = Instantiate( appliedCars[i].prefab, CarsPivots[i].position, CarsPivots[i].rotation ) as GameObject;
+			GameObject previewCar = Instantiate( appliedCars[i].prefab, CarsPivots[i].position, CarsPivots[i].rotation ) as GameObject;
 			// Preview cars are held by the e-brake with driving and weapon scripts off so they
 			// stay still.
-			cc.GetComponent<VehicleParent>().SetEbrake(10);
-			cc.GetComponent<CarController>().enabled = false;
-			cc.GetComponent<CarWeaponManager>().enabled = false;
-			cc.GetComponent<CarController>().enabled = false;
-			PrevievCars.Add(cc);
+			previewCar.GetComponent<VehicleParent>().SetEbrake(10);
+			previewCar.GetComponent<CarController>().enabled = false;
+			previewCar.GetComponent<CarWeaponManager>().enabled = false;
+			previewCar.GetComponent<CarController>().enabled = false;
+			PrevievCars.Add(previewCar);
 			carIds[i] = appliedCars[i].id;
 			botNames[i] = DataModel.instance.GetFreeRandomBotName();
 		}

@@ -26,7 +26,7 @@ public class SmallBullet : BaseBullet {
 		RaycastHit hitInfo;
 		// Hits are searched only within 500 units ahead; with no hit, no impact is scheduled.
 		if (Physics.Linecast (transform.position, transform.position+transform.forward*500, out hitInfo)) {
-			bool flag = true;
+			bool scheduleImpact = true;
 			hitPoint = hitInfo.point;
 			hitNormal = hitInfo.normal;
 			// Only the original bullet picks a damage target; other copies only show the impact.
@@ -34,21 +34,21 @@ public class SmallBullet : BaseBullet {
 				if (hitInfo.collider.CompareTag ("Car")) {
 					if (parentviewId != hitInfo.collider.GetComponent<CarController>().photonView.viewID) {
 						targetDamageReciver = hitInfo.collider.GetComponent<CarController> ().damageReciver;
-						flag = true;
+						scheduleImpact = true;
 					} else {
-						flag = false;
+						scheduleImpact = false;
 					}
 				}
 			} else {
 				if (hitInfo.collider.CompareTag ("Car")) {
 					if (parentviewId != hitInfo.collider.GetComponent<CarController>().photonView.viewID) {
-						flag = true;
+						scheduleImpact = true;
 					} else {
-						flag = false;
+						scheduleImpact = false;
 					}
 				}
 			}
-			if (flag) {
+			if (scheduleImpact) {
 				// Impact waits for travel time, so a hit 100 units away at speed 50 lands after 2
 				// seconds.
 				StartCoroutine (DamageTargetAndBoomIE((hitPoint - transform.position).magnitude / speed));
