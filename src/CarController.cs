@@ -490,13 +490,13 @@ public class CarController : Photon.MonoBehaviour {
 		return -1;
 	}
 
-	public void SetMyPlayer(int PlayerPhotovViewId) {
-		photonView.RPC ("SetMyPlayerRPC", PhotonTargets.AllBuffered, PlayerPhotovViewId);
+	public void SetMyPlayer(int playerPhotonViewId) {
+		photonView.RPC ("SetMyPlayerRPC", PhotonTargets.AllBuffered, playerPhotonViewId);
 	}
 
 	[PunRPC]
-	void SetMyPlayerRPC(int PlayerPhotovViewId) {
-		PhotonView view = PhotonView.Find (PlayerPhotovViewId);
+	void SetMyPlayerRPC(int playerPhotonViewId) {
+		PhotonView view = PhotonView.Find (playerPhotonViewId);
 		if(view != null) {
 			myPlayer = view.GetComponent<PlayerController> ();
 		}

@@ -66,7 +66,7 @@ public class CarWeaponManager : Photon.MonoBehaviour {
 
 	[PunRPC]
 	protected virtual void CreateGunRPC(string gunId) {
-		currentGunGoodItem = GetGunGoodTtem (gunId);
+		currentGunGoodItem = GetGunGoodItem (gunId);
 
 		if(photonView.isMine) {
 			currentGunIndex = Array.IndexOf(BoughtGuns.ToArray(), currentGunGoodItem.prefab.GetComponent<GunController> ());
@@ -92,7 +92,7 @@ public class CarWeaponManager : Photon.MonoBehaviour {
 		}
 	}
 
-	protected virtual GoodItem GetGunGoodTtem(string id) {
+	protected virtual GoodItem GetGunGoodItem(string id) {
 		return DataModel.instance.GetCarGunById (id);
 	}
 

@@ -7,7 +7,7 @@ public class CharacterAnimation : MonoBehaviour
 	
 	void Update()
 	{
-		UpdateAtimatorParams();
+		UpdateAnimatorParams();
 	}
 
 	public void UpdateWeaponIndex()
@@ -19,7 +19,7 @@ public class CharacterAnimation : MonoBehaviour
 	/// Runs every frame so the Animator always mirrors the motor's current action, run direction
 	/// and weapon index.
 	/// </summary>
-	void UpdateAtimatorParams()
+	void UpdateAnimatorParams()
 	{
 		animator.SetFloat ("ActionID", characterMotor.GetActionID ());
 		animator.SetFloat ("RunDir",   characterMotor.GetRunDir ()  );

@@ -216,15 +216,15 @@ public class PlayerController : Photon.MonoBehaviour
 		// 0.5. Past the newest snapshot, it snaps position only.
 		if (BufferedPositions.Count >= 2) {
 			System.Predicate<BufferRecord> lastBufPredicate = new System.Predicate<BufferRecord>(lastBuf);
-			int lastNeeedBufferIndex = BufferedPositions.FindLastIndex(lastBufPredicate);
-			if (lastNeeedBufferIndex!=-1) {
-				if (lastNeeedBufferIndex == BufferedPositions.Count - 1) {
-					transform.position = BufferedPositions [lastNeeedBufferIndex].pos;
+			int lastNeededBufferIndex = BufferedPositions.FindLastIndex(lastBufPredicate);
+			if (lastNeededBufferIndex!=-1) {
+				if (lastNeededBufferIndex == BufferedPositions.Count - 1) {
+					transform.position = BufferedPositions [lastNeededBufferIndex].pos;
 				}
 				else {
-					float lerpValue = (float)((myPhotonTime() - BufferedPositions[lastNeeedBufferIndex].time) / (BufferedPositions[lastNeeedBufferIndex+1].time - BufferedPositions[lastNeeedBufferIndex].time));
-					transform.position = Vector3.Lerp (BufferedPositions [lastNeeedBufferIndex].pos, BufferedPositions [lastNeeedBufferIndex + 1].pos, lerpValue);
-					transform.rotation = Quaternion.Lerp (BufferedPositions [lastNeeedBufferIndex].rot, BufferedPositions [lastNeeedBufferIndex + 1].rot, lerpValue);
+					float lerpValue = (float)((myPhotonTime() - BufferedPositions[lastNeededBufferIndex].time) / (BufferedPositions[lastNeededBufferIndex+1].time - BufferedPositions[lastNeededBufferIndex].time));
+					transform.position = Vector3.Lerp (BufferedPositions [lastNeededBufferIndex].pos, BufferedPositions [lastNeededBufferIndex + 1].pos, lerpValue);
+					transform.rotation = Quaternion.Lerp (BufferedPositions [lastNeededBufferIndex].rot, BufferedPositions [lastNeededBufferIndex + 1].rot, lerpValue);
 				}
 			}
 		}
@@ -676,15 +676,15 @@ public class PlayerController : Photon.MonoBehaviour
 		}
 	}
 
-	public void SetMyCar(int CarPhotovViewId)
+	public void SetMyCar(int carPhotonViewId)
 	{
-		PhotonNetwork.RPC (photonView, "SetMyCarRPC", PhotonTargets.AllBuffered, false, CarPhotovViewId);
+		PhotonNetwork.RPC (photonView, "SetMyCarRPC", PhotonTargets.AllBuffered, false, carPhotonViewId);
 	}
 
 	[PunRPC]
-	private void SetMyCarRPC(int CarPhotovViewId)
+	private void SetMyCarRPC(int carPhotonViewId)
 	{
-		PhotonView pv = PhotonView.Find (CarPhotovViewId);
+		PhotonView pv = PhotonView.Find (carPhotonViewId);
 		if (pv != null) {
 			myCar = pv.GetComponent<CarController>();
 		}

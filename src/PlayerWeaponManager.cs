@@ -17,7 +17,7 @@ public class PlayerWeaponManager : CarWeaponManager {
 		BoughtGuns = DataModel.instance.GetBoughtPlayerGuns ();
 	}
 
-	protected override GoodItem GetGunGoodTtem(string id) {
+	protected override GoodItem GetGunGoodItem(string id) {
 		return DataModel.instance.GetPlayerGunById (id);
 	}
 
