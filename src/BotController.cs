@@ -30,7 +30,7 @@ public class BotController : MonoBehaviour
     IEnumerator Start()
     {
         vp = GetComponent<VehicleParent>();
-        layerMask = (LayerMask)1;
+        layerMask = 1;
         // Bots wait six seconds after spawning before choosing their first opponent.
         yield return new WaitForSeconds(6f);
         FindNewTarget();

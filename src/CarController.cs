@@ -67,7 +67,7 @@ public class CarController : Photon.MonoBehaviour {
 
 	private void Awake(){
 		if(!IsMine && !GameController.isOffline) {
-			CloneCarAssist = gameObject.AddComponent<CarCloneAssist>().GetComponent<CarCloneAssist>();
+			CloneCarAssist = gameObject.AddComponent<CarCloneAssist>();
 			CloneCarAssist.wheelType = this.wheelType;
 
 			carInfo.id = (string)photonView.instantiationData[0];
@@ -96,7 +96,7 @@ public class CarController : Photon.MonoBehaviour {
 		damageReciver = GetComponent<CarDamageReciver> ();
 		if(IsMine) {
 			yield return null;
-			ChatWidget.Instance.AddSimpleMessage("" + carInfo.playerName + " joined the game!");
+			ChatWidget.Instance.AddSimpleMessage(carInfo.playerName + " joined the game!");
 		}
 
 		Radar.instance.AddNewCarPoint (this);
@@ -260,7 +260,7 @@ public class CarController : Photon.MonoBehaviour {
 						killer = killerView.GetComponent<CarController>().carInfo.playerName;
 					}
 					GameWindow.instance.ShowBadGuyBitMe(killer);
-					ChatWidget.Instance.AddSimpleMessage("" + killer + " exploded "+carInfo.playerName);
+					ChatWidget.Instance.AddSimpleMessage(killer + " exploded " + carInfo.playerName);
 				}
 			}
 			
@@ -301,7 +301,7 @@ public class CarController : Photon.MonoBehaviour {
 			GameController.instance.OnCarDisconnected(this);
 		}
 		if(IsMine && ChatWidget.Instance != null) {
-			ChatWidget.Instance.AddSimpleMessage("" + carInfo.playerName + " has left game!");
+			ChatWidget.Instance.AddSimpleMessage(carInfo.playerName + " has left game!");
 		}
 	}
 
@@ -361,7 +361,7 @@ public class CarController : Photon.MonoBehaviour {
 
 	[PunRPC]
 	public void CallMyCarRPC(int respawnPointIndex) {
-		if(respawnPointIndex < 0 || respawnPointIndex >= ((ICollection)ArenaScript.instance.RespawnPoints).Count) {
+		if(respawnPointIndex < 0 || respawnPointIndex >= ArenaScript.instance.RespawnPoints.Length) {
 			return;
 		}
 

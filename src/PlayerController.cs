@@ -215,8 +215,7 @@ public class PlayerController : Photon.MonoBehaviour
 		// toward the next one. Snapshots at 10.0 and 10.1 with a render time of 10.05 give lerp
 		// 0.5. Past the newest snapshot, it snaps position only.
 		if (BufferedPositions.Count >= 2) {
-			System.Predicate<BufferRecord> lastBufPredicate = new System.Predicate<BufferRecord>(lastBuf);
-			int lastNeededBufferIndex = BufferedPositions.FindLastIndex(lastBufPredicate);
+			int lastNeededBufferIndex = BufferedPositions.FindLastIndex(lastBuf);
 			if (lastNeededBufferIndex!=-1) {
 				if (lastNeededBufferIndex == BufferedPositions.Count - 1) {
 					transform.position = BufferedPositions [lastNeededBufferIndex].pos;
@@ -232,7 +231,7 @@ public class PlayerController : Photon.MonoBehaviour
 	
 	double myPhotonTime()
 	{
-		return (PhotonNetwork.time - 0.20000000298023224);
+		return (PhotonNetwork.time - 0.2f);
 	}
 
 	private bool lastBuf(BufferRecord arg)

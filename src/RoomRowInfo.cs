@@ -13,8 +13,7 @@ public class RoomRowInfo : MonoBehaviour
 	}
 
 	public void SetPlayersCount( int val) {
-		// Prefixing string.Empty forces string concatenation; 3 gives "3 players".
-		PlayerCountsText.text = string.Empty + val + " players";
+		PlayerCountsText.text = val + " players";
 	}
 
 
